@@ -1,0 +1,17 @@
+using System;
+using System.Collections.Generic;
+using Random = System.Random;
+
+public static class CollectionUtils {
+	public static void Shuffle<T>(this IList<T> list) {
+		Random rng = new Random();
+		var n = list.Count;
+		while (n > 1) {
+			n--;
+			var k = rng.Next(n + 1);
+			var value = list[k];
+			list[k] = list[n];
+			list[n] = value;
+		}
+	}
+}

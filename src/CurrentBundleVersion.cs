@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public static class CurrentBundleVersion {
+	public static readonly string version = "1.13";
+}
