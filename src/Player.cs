@@ -328,7 +328,7 @@ public class Player : MoveableUnit
     }
 
     private void CheckForWinnerAchievement() {
-        if (GameManager.ins.menuGameMode.gameMode == MenuGameMode.GameMode.CLASSIC && GameManager.ins.menuDifficulty.difficultyLevel == MenuDifficulty.DifficultyLevel.VERY_HARD) {
+        if (GameManager.ins.menuGameMode.gameMode == MenuGameMode.GameMode.RUN && GameManager.ins.menuDifficulty.difficultyLevel == MenuDifficulty.DifficultyLevel.VERY_HARD) {
             GameManager.ins.achievements.AddWinnerAchievement();
         }
     }

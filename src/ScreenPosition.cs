@@ -1,0 +1,13 @@
+// The nine screen anchors that ScreenPlacementExtension places an object at.
+public enum ScreenPosition
+{
+	UpperLeft,
+	UpperMiddle,
+	UpperRight,
+	Left,
+	Middle,
+	Right,
+	LowerLeft,
+	LowerMiddle,
+	LowerRight
+}
