@@ -79,6 +79,10 @@ public class CameraManager : MonoBehaviour {
 		this.CheckMovement ();
 
 		this.ZoomAndPanForTouchScreen ();
+
+		this.ZoomForAllOtherPlatforms ();
+
+		this.PanAllOtherPlatforms ();
 	}
 
 	private void CheckMovement()   // for touch and UI elements
