@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -43,4 +45,54 @@ public abstract class GameTest
         Start(seed);
         return Run("click NewGame", "wait 0.1", "click " + mode, "wait 0.1", "click " + difficulty, "wait 0.1");
     }
+
+    /// <summary>Test code alone makes the game paid: the store's answer to a successful purchase.</summary>
+    protected static void Pay() => AndroidInAppPurchaseManager.ActionProductPurchased(new BillingResult(true));
+
+    /// <summary>Replaces the level with one open square room on tiles 2..side+1, without pieces or
+    /// stairs, puts the player on (x, y) and zooms out so that the whole room is on screen.</summary>
+    protected static void OpenRoom(int x, int y, int side = 9, int teleportProbability = -1)
+    {
+        Game.DestroyMapAndEnemies();
+        Game.bm.GenerateLevel(new LevelData(Game.menuGameMode.gameMode, Game.menuDifficulty.difficultyLevel,
+            1, 1, side, side + 1, 0, 0, 1, 1, teleportProbability, false));
+        Game.player.FastMove(new MapCoordinates(x, y), true);
+        Game.bm.arrowTarget = null;
+        Run("scroll -1", "wait 0.1");
+    }
+
+    /// <summary>A piece made from the prefab as the board makes one, then moved to (x, y).</summary>
+    protected static Enemy Place(GameObject prefab, int x, int y)
+    {
+        List<GameObject> before = Game.bm.GetEnemies();
+        Game.bm.GenerateEnemyAtRandomPosition(prefab, Game.em.transform, false);
+        Enemy piece = Game.bm.GetEnemies().Except(before).Single().GetComponent<Enemy>();
+        MapCoordinates at = new MapCoordinates(x, y);
+        Game.bm.MoveEnemy(piece, piece.currentMapCoordinates, at);
+        piece.FastMove(at, false);
+        return piece;
+    }
+
+    /// <summary>Takes the floor tile at (x, y) away, leaving a void.</summary>
+    protected static void Void(int x, int y)
+    {
+        UnityEngine.Object.Destroy(Engine.Objects.Single(o => o.GetComponent<Tile>() != null
+            && o.transform.position.x == x && o.transform.position.y == y));
+        Run("wait 0.04");
+    }
+
+    protected static void RemovePieces()
+    {
+        foreach (GameObject piece in Game.bm.GetEnemies())
+            Game.bm.DestroyEnemyAt(piece.GetComponent<Enemy>().currentMapCoordinates);
+    }
+
+    /// <summary>Taps (x, y) and waits for the player's and the pieces' moves.</summary>
+    protected static string Move(int x, int y) => Run($"tap {x} {y}", "wait 1");
+
+    protected static MapCoordinates PlayerAt => Game.player.currentMapCoordinates;
+
+    protected static GameObject Tagged(string tag) => Engine.Objects.FirstOrDefault(o => o.CompareTag(tag) && o.activeInHierarchy);
+
+    protected static Dictionary<string, int> Achievements => GooglePlayManager.Instance.achievements;
 }
