@@ -64,7 +64,7 @@ public class Player : MoveableUnit
             if (TeleportMove ()) {
                 movesSinceTeleport = 0;
                 moveDone = false;
-            } else {
+            } else if (movesSinceTeleport >= 0) {
                 movesSinceTeleport += 1;
             }
         }
