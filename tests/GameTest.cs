@@ -40,9 +40,11 @@ public abstract class GameTest
     }
 
     /// <summary>From a fresh start, a game of the given mode and difficulty.</summary>
-    protected static string NewGame(string mode = "RunThrough", string difficulty = "Easy", int seed = 1)
+    protected static string NewGame(string mode = "RunThrough", string difficulty = "Easy", int seed = 1, bool paid = false)
     {
         Start(seed);
+        if (paid)
+            Pay();
         return Run("click NewGame", "wait 0.1", "click " + mode, "wait 0.1", "click " + difficulty, "wait 0.1");
     }
 
@@ -89,6 +91,23 @@ public abstract class GameTest
 
     /// <summary>Taps (x, y) and waits for the player's and the pieces' moves.</summary>
     protected static string Move(int x, int y) => Run($"tap {x} {y}", "wait 1");
+
+    /// <summary>Puts the player beside the exit, clears the pieces and steps onto it.</summary>
+    protected static string StepOntoExit()
+    {
+        RemovePieces();
+        Vector3 exit = Tagged("LevelExit").transform.position;
+        MapCoordinates beside = new[] { (1, 0), (-1, 0), (0, 1), (0, -1) }
+            .Select(d => new MapCoordinates((int)exit.x + d.Item1, (int)exit.y + d.Item2)).First(c => !Game.bm.IsBlocked(c));
+        Game.player.FastMove(beside, true);
+        return Move((int)exit.x, (int)exit.y);
+    }
+
+    protected static string EatBeside(GameObject prefab)
+    {
+        Place(prefab, PlayerAt.x + 1, PlayerAt.y);
+        return Move(PlayerAt.x + 1, PlayerAt.y);
+    }
 
     protected static MapCoordinates PlayerAt => Game.player.currentMapCoordinates;
 

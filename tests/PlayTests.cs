@@ -128,12 +128,6 @@ public class PlayTests : GameTest
         Assert.False(Game.player.gameObject.activeSelf);
     }
 
-    private static string EatBeside(GameObject prefab)
-    {
-        Place(prefab, PlayerAt.x + 1, PlayerAt.y);
-        return Move(PlayerAt.x + 1, PlayerAt.y);
-    }
-
     private static char PlayerSprite => Game.player.GetComponent<SpriteRenderer>().sprite.name[0];
 
     [Fact]
@@ -199,21 +193,10 @@ public class PlayTests : GameTest
         Assert.Equal(1, Game.player.moveCount);
     }
 
-    private static MapCoordinates ExitAt
-    {
-        get
-        {
-            Vector3 at = Tagged("LevelExit").transform.position;
-            return new MapCoordinates((int)at.x, (int)at.y);
-        }
-    }
-
     [Fact]
     public void TheStairsLoadTheNextLevelAndTheLastLevelHasTheKingInsteadOfStairs()
     {
         NewGame(seed: 2);
-        RemovePieces();
-        MapCoordinates exit = ExitAt;
         Material flash = Tagged("LevelExit").GetComponent<Renderer>().material;
         List<Color> colours = new List<Color>();
         for (int i = 0; i < 20; i++)
@@ -223,10 +206,7 @@ public class PlayTests : GameTest
         }
         Assert.True(colours.Distinct().Count() > 5);
         Assert.All(colours, c => Assert.True(c.r == 1 && c.g == c.b && c.g >= 0 && c.g <= 1));
-        MapCoordinates beside = new[] { (1, 0), (-1, 0), (0, 1), (0, -1) }
-            .Select(d => new MapCoordinates(exit.x + d.Item1, exit.y + d.Item2)).First(c => !Game.bm.IsBlocked(c));
-        Game.player.FastMove(beside, true);
-        string next = Move(exit.x, exit.y) + Run("show");
+        string next = StepOntoExit() + Run("show");
         Assert.Contains("sound: up1to2Clip", next);
         Assert.Contains("Level 2 / 5", next);
         Assert.Equal(Game.bm.generatedDungeon.playerStartingPosition, PlayerAt);
