@@ -97,11 +97,13 @@ public abstract class GameTest
     {
         RemovePieces();
         Vector3 exit = Tagged("LevelExit").transform.position;
-        MapCoordinates beside = new[] { (1, 0), (-1, 0), (0, 1), (0, -1) }
-            .Select(d => new MapCoordinates((int)exit.x + d.Item1, (int)exit.y + d.Item2)).First(c => !Game.bm.IsBlocked(c));
-        Game.player.FastMove(beside, true);
+        Game.player.FastMove(FreeBeside((int)exit.x, (int)exit.y), true);
         return Move((int)exit.x, (int)exit.y);
     }
+
+    /// <summary>A floor tile without an item next to (x, y).</summary>
+    protected static MapCoordinates FreeBeside(int x, int y) => new[] { (1, 0), (-1, 0), (0, 1), (0, -1) }
+        .Select(d => new MapCoordinates(x + d.Item1, y + d.Item2)).First(c => !Game.bm.IsBlocked(c) && !Game.bm.IsOverItem(c));
 
     protected static string EatBeside(GameObject prefab)
     {

@@ -197,15 +197,20 @@ public class PlayTests : GameTest
     public void TheStairsLoadTheNextLevelAndTheLastLevelHasTheKingInsteadOfStairs()
     {
         NewGame(seed: 2);
-        Material flash = Tagged("LevelExit").GetComponent<Renderer>().material;
-        List<Color> colours = new List<Color>();
-        for (int i = 0; i < 20; i++)
+        Vector3 exit = Tagged("LevelExit").transform.position;
+        GameObject floor = Engine.Objects.Single(o => o.name == "Floor E(Clone)");
+        Assert.Equal((exit.x, exit.y), (floor.transform.position.x, floor.transform.position.y));
+        foreach (GameObject flashing in new[] { Tagged("LevelExit"), floor })
         {
-            Run("wait 0.05");
-            colours.Add(flash.color);
+            List<Color> colours = new List<Color>();
+            for (int i = 0; i < 20; i++)
+            {
+                Run("wait 0.05");
+                colours.Add(flashing.GetComponent<Renderer>().material.color);
+            }
+            Assert.True(colours.Distinct().Count() > 5);
+            Assert.All(colours, c => Assert.True(c.r == 1 && c.g == c.b && c.g >= 0 && c.g <= 1));
         }
-        Assert.True(colours.Distinct().Count() > 5);
-        Assert.All(colours, c => Assert.True(c.r == 1 && c.g == c.b && c.g >= 0 && c.g <= 1));
         string next = StepOntoExit() + Run("show");
         Assert.Contains("sound: up1to2Clip", next);
         Assert.Contains("Level 2 / 5", next);

@@ -119,8 +119,7 @@ public class PremiumTests : GameTest
         Vector3 teleport = Tagged("Teleport").transform.position;
         Game.player.FastMove(new MapCoordinates((int)teleport.x - 1, (int)teleport.y), true);
         Move((int)teleport.x, (int)teleport.y);
-        MapCoordinates beside = new[] { (1, 0), (-1, 0), (0, 1), (0, -1) }.Select(d => new MapCoordinates(PlayerAt.x + d.Item1, PlayerAt.y + d.Item2))
-            .First(c => !Game.bm.IsBlocked(c) && !Game.bm.IsOverItem(c));
+        MapCoordinates beside = FreeBeside(PlayerAt.x, PlayerAt.y);
         Place(Game.em.pawnPrefab, beside.x, beside.y);
         Move(beside.x, beside.y);
         Assert.True(Achievements.ContainsKey(Id + "TELEFRAG"));
