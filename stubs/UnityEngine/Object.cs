@@ -30,8 +30,6 @@ namespace UnityEngine
 
         public override int GetHashCode() => base.GetHashCode();
 
-        public override string ToString() => name;
-
         public static void Destroy(Object obj) => Engine.Destroy(obj);
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
@@ -58,8 +56,6 @@ namespace UnityEngine
             components.Add(transform);
             Engine.objects.Add(this);
         }
-
-        public GameObject() : this("New Game Object") { }
 
         public Transform transform { get; }
 
@@ -109,15 +105,7 @@ namespace UnityEngine
 
         public Transform transform => gameObject.transform;
 
-        public new string name { get => gameObject.name; set => gameObject.name = value; }
-
-        public string tag => gameObject.tag;
-
-        public bool CompareTag(string value) => gameObject.CompareTag(value);
-
         public T GetComponent<T>() where T : class => gameObject.GetComponent<T>();
-
-        public void SendMessage(string methodName) => gameObject.SendMessage(methodName);
 
         // Called on a copy made by Instantiate, after its fields have been copied.
         internal virtual void OnCloned() { }
