@@ -111,6 +111,13 @@ public abstract class GameTest
         return Move(PlayerAt.x + 1, PlayerAt.y);
     }
 
+    /// <summary>An open room with the king beside the player, eaten: the game is won.</summary>
+    protected static string Win()
+    {
+        OpenRoom(4, 4);
+        return EatBeside(Game.em.kingPrefab);
+    }
+
     protected static MapCoordinates PlayerAt => Game.player.currentMapCoordinates;
 
     protected static GameObject Tagged(string tag) => Engine.Objects.FirstOrDefault(o => o.CompareTag(tag) && o.activeInHierarchy);

@@ -49,19 +49,12 @@ public class HudTests : GameTest
         Assert.Empty(Game.bm.GetEnemies());
     }
 
-    private static void Win()
-    {
-        OpenRoom(4, 4);
-        Place(Game.em.kingPrefab, 5, 4);
-        Move(5, 4);
-        Assert.Equal(GameManager.Phase.GAME_WON_PHASE, Game.currentPhase);
-    }
-
     [Fact]
     public void PlayAgainAndBackToMenuShowAnAdFirstWhenNotPremium()
     {
         NewGame();
         Win();
+        Assert.Equal(GameManager.Phase.GAME_WON_PHASE, Game.currentPhase);
         string ad = Run("click PlayAgain", "wait 0.1", "show");
         Assert.Contains("ad: interstitial", ad);
         Assert.Contains("You Won!", ad);
@@ -72,6 +65,7 @@ public class HudTests : GameTest
         Assert.Equal((0, 0), (Game.player.score, Game.player.moveCount));
         Assert.Equal(GameManager.Phase.PLAYER_MOVEMENT_PHASE, Game.currentPhase);
         Win();
+        Assert.Equal(GameManager.Phase.GAME_WON_PHASE, Game.currentPhase);
         Assert.Contains("ad: interstitial", Run("click BackToMenu"));
         string menu = Run("click BackToMenu", "wait 0.1", "show");
         Assert.Contains("sound: themeClip", menu);

@@ -229,8 +229,7 @@ public class PlayTests : GameTest
     public void EatingTheKingWinsTheGame()
     {
         NewGame();
-        OpenRoom(4, 4);
-        string won = EatBeside(Game.em.kingPrefab) + Run("show");
+        string won = Win() + Run("show");
         Assert.Contains("sound: winningClip", won);
         Assert.Contains("You Won!", won);
         Assert.DoesNotContain("Game Over", won);

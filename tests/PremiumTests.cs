@@ -88,8 +88,7 @@ public class PremiumTests : GameTest
         Start();
         Pay();
         Run("click Options", "click Hint", "click Back", "click NewGame", "wait 0.1", "click RunThrough", "wait 0.1", "click VeryHard", "wait 0.1");
-        OpenRoom(4, 4);
-        EatBeside(Game.em.kingPrefab);
+        Win();
         Unlocked("PRODIGY", "DILIGENT", "TACTICS", "WINNER", "ENPASSANT", "FOOLSMATE");
         Assert.True(Game.achievements.hasProdigy && Game.achievements.hasWinner && Game.achievements.hasTactics);
         Assert.Contains("ACHIEVEMENT_ID_WINNER 1", Run("click BackToMenu", "wait 0.1", "click Achievements"));
@@ -143,8 +142,7 @@ public class PremiumTests : GameTest
         Assert.Equal(1000, Scores["YOUR_HISCORE_LEADERBOARD_ID"]);
         Assert.False(Scores.ContainsKey("YOUR_MOVES_LEADERBOARD_ID"));
         Assert.DoesNotContain("ad:", Run("click PlayAgain", "wait 0.1"));
-        OpenRoom(4, 4);
-        EatBeside(Game.em.kingPrefab);
+        Win();
         Assert.Equal(10000, Scores["YOUR_HISCORE_LEADERBOARD_ID"]);
         Assert.Equal(1, Scores["YOUR_MOVES_LEADERBOARD_ID"]);
     }
@@ -153,15 +151,13 @@ public class PremiumTests : GameTest
     public void NothingGoesOutUnpaidAndNoAchievementWhileDisconnected()
     {
         NewGame();
-        OpenRoom(4, 4);
-        EatBeside(Game.em.kingPrefab);
+        Win();
         Assert.Empty(Achievements);
         Assert.Empty(Scores);
         Start();
         Pay();
         Run("click Options", "click GooglePlay", "click Back", "click NewGame", "wait 0.1", "click RunThrough", "wait 0.1", "click Easy", "wait 0.1");
-        OpenRoom(4, 4);
-        EatBeside(Game.em.kingPrefab);
+        Win();
         Assert.Empty(Achievements);
         Assert.Equal(10000, Scores["YOUR_HISCORE_LEADERBOARD_ID"]);
     }
