@@ -115,9 +115,13 @@ public class CameraManager : MonoBehaviour {
 							// This message must be sent by the widget only if the touch release happens hovering the widget.
 							hittedObject.SendMessage ("OnPointerUpAsButton");
 						}
-						hittedObject.SendMessage ("OnPointerUp"); 
-						lastHitObject = null;
 					}
+				}
+				if (Input.GetTouch (0).phase == TouchPhase.Ended && lastHitObject != null)
+				{
+					// The release goes to the pressed widget, wherever the touch ends.
+					lastHitObject.SendMessage ("OnPointerUp");
+					lastHitObject = null;
 				}
 			}
 		}
@@ -157,8 +161,8 @@ public class CameraManager : MonoBehaviour {
 		else if (t1.phase == TouchPhase.Moved && panMovementGoing)
 		{
 			Vector3 deltaVP = this.GetComponent<Camera> ().ScreenToViewportPoint (this.oldPanPoint - t1.position);
-			this.PanMovement (deltaVP, false);
-			oldPanPoint = t1.position;
+			if (this.PanMovement (deltaVP, false))
+				oldPanPoint = t1.position;
 		}
 
 	}
@@ -199,7 +203,7 @@ public class CameraManager : MonoBehaviour {
 		else if (zoomTouchesDistance > zoomTouchesOldDistance * (1f + zoomDistanceMargin) ||
 		         zoomTouchesDistance < zoomTouchesOldDistance * (1f - zoomDistanceMargin))   // EG. if by one percent etc.
 		{
-			float pinchMagnitudeDifference = this.GetPinchMagnitudeDifference ();
+			float pinchMagnitudeDifference = zoomTouchesOldDistance - zoomTouchesDistance;	// all of the change since the last applied zoom
 			
 			// Different speeds are need for orthographic and perspective cameras.
 			cameraViewPortSize += pinchMagnitudeDifference * zoomSpeedForTouches * this.GetComponent<Camera>().orthographicSize;
@@ -286,8 +290,8 @@ public class CameraManager : MonoBehaviour {
 
 				Vector3 deltaScreen = Input.mousePosition - panPreviousPosition;
 				Vector3 deltaVP = this.GetComponent<Camera> ().ScreenToViewportPoint (deltaScreen * -1f);
-				this.PanMovement (deltaVP, false);
-				panPreviousPosition = Input.mousePosition;
+				if (this.PanMovement (deltaVP, false))
+					panPreviousPosition = Input.mousePosition;
 			}
 		}
 	}
@@ -297,13 +301,13 @@ public class CameraManager : MonoBehaviour {
     // Takes a camera viewport offset as an input, which is a normalised vector in the range [0-1].
 	// 	Pan,  described as samething but coming from the concept to get the delta screen position in viewport
 
-	private void PanMovement ( Vector3 deltaVP, bool isResidualMovement )
+	private bool PanMovement ( Vector3 deltaVP, bool isResidualMovement )
 	{
 		float xMovement = deltaVP.x * panMinSpeed * cameraViewPortSize;
 		float yMovement = deltaVP.y *  panMinSpeed * cameraViewPortSize;
         Vector3 movementVector = new Vector3(xMovement, yMovement, 0);    
 
-        this.PanMovementWithMoveVector(movementVector, isResidualMovement);
+        return this.PanMovementWithMoveVector(movementVector, isResidualMovement);
 	}
 
     //This method actually does the panning. It takes a vector and tries to move the camera.
@@ -311,7 +315,8 @@ public class CameraManager : MonoBehaviour {
     // and if it is a proper movement vector (ie. not resulting from the small residual it gained from panResidualDecreasingFactor),
     // then set the new residual vector.
     // Then our residual pan will become this extremely small value every frame.
-    private void PanMovementWithMoveVector(Vector3 moveVector, bool isResidualMovement)
+    // Returns whether it moved, so that the callers keep smaller movements until they add up.
+    private bool PanMovementWithMoveVector(Vector3 moveVector, bool isResidualMovement)
     {
         if (moveVector.sqrMagnitude > panSmoothness)
         {
@@ -328,6 +333,8 @@ public class CameraManager : MonoBehaviour {
             xLimit = Mathf.Clamp(this.transform.position.x, GameManager.ins.bm.mapLimits.xUnityMin, GameManager.ins.bm.mapLimits.xUnityMax);
             yLimit = Mathf.Clamp(this.transform.position.y, GameManager.ins.bm.mapLimits.yUnityMin, GameManager.ins.bm.mapLimits.yUnityMax);
             this.transform.position = new Vector3(xLimit, yLimit, this.transform.position.z);
+            return true;
         }
+        return false;
     }
 }

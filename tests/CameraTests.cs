@@ -11,6 +11,8 @@ public class CameraTests : GameTest
     public void PinchAndWheelZoomWithinTwoToTwenty()
     {
         NewGame();
+        Run("pinch 1.04");
+        Assert.True(Size < 3.6f, "a slow pinch zooms by all of its spread");
         Run("pinch 2");
         Assert.Equal(2f, Size);
         Run("pinch 0.5");
@@ -30,6 +32,9 @@ public class CameraTests : GameTest
     {
         NewGame();
         MapLimits limits = Game.bm.mapLimits;
+        float start = At.x;
+        Run("drag 50 0");
+        Assert.True(At.x < start, "a slow drag moves the camera");
         Run("drag 100 0");
         float afterDrag = At.x;
         Run("wait 1");

@@ -76,6 +76,9 @@ public class PlayTests : GameTest
         Assert.Equal(new MapCoordinates(5, 5), PlayerAt);
         Assert.Equal((5f, 5f), (Game.player.transform.position.x, Game.player.transform.position.y));
         Assert.Equal(1, Game.player.moveCount);
+        Finger(6, 6, TouchPhase.Began);
+        Finger(0, 6, TouchPhase.Ended);
+        Assert.False(Pointer.enabled);
         Finger(8, 8, TouchPhase.Began);
         Assert.False(Pointer.enabled);
         Finger(8, 8, TouchPhase.Ended);
