@@ -3,8 +3,9 @@ using System.Collections.Generic;
 using Random = System.Random;
 
 public static class CollectionUtils {
+	private static readonly Random rng = new Random();	// one generator, so that shuffles in the same clock tick differ
+
 	public static void Shuffle<T>(this IList<T> list) {
-		Random rng = new Random();
 		var n = list.Count;
 		while (n > 1) {
 			n--;

@@ -26,7 +26,7 @@ public class DungeonGenerator
         int numberOfTries = 0;
         for (int roomNumber = 0; roomNumber < numberOfRooms; roomNumber++)
         {
-            int sideLength = Random.Range(maxRoomSideLength, minRoomSideLength);
+            int sideLength = Random.Range(minRoomSideLength, maxRoomSideLength);
             int minDistance = minRoomMargin + Mathf.CeilToInt(previousRoomSide/2f) + Mathf.CeilToInt(sideLength/2f);
             int maxDistance = maxRoomMargin + Mathf.CeilToInt(previousRoomSide/2f) + Mathf.CeilToInt(sideLength/2f);
             while (true)

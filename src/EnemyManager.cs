@@ -69,6 +69,7 @@ public class EnemyManager : MonoBehaviour
                     CheckForPatzerAchievement();
                     GameManager.ins.player.SubmitLeaderboardsForGameOver();
                     GameManager.ins.currentPhase = GameManager.Phase.GAME_OVER_PHASE;
+                    break;
                 }
             }
         }

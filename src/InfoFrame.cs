@@ -219,7 +219,7 @@ public class InfoFrame : MonoBehaviour { // Controlling the Head-Up Display (HUD
 
 	public void PlayAgainButtonClicked() {
 
-		if(GameManager.ins.activateAds && !GameManager.ins.iap.IsBought() && !advertisementWatched) {
+		if(GameManager.ins.activateAds && !GameManager.ins.iap.IsBought() && interstitialLoaded && !advertisementWatched) {
 			Debug.Log("About to show the ad.");
 			SA_Singleton<AndroidAdMobController>.Instance.ShowInterstitialAd();
 			advertisementWatched = true;

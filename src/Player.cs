@@ -40,6 +40,7 @@ public class Player : MoveableUnit
         movesSinceTeleport = -1;
         previousEatedEnemy = EnemyManager.EnemyType.NONE;
         hasEatenOtherThanAssassinTarget = false;
+        hasMovedWithMovementHint = false;
         moveCount = 0;
         score = 0;
     }
