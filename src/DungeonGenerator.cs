@@ -314,7 +314,8 @@ public class DungeonGenerator
         {
             for (int j = defaultY; j < defaultY + corridorSize; j++)
             {
-                if (generatedDungeon.map[x, j, 0] == NONE)
+                if (x >= 0 && j >= 0 && x < generatedDungeon.map.GetLength(0) && j < generatedDungeon.map.GetLength(1) &&
+                    generatedDungeon.map[x, j, 0] == NONE)
                 {
                     generatedDungeon.map[x, j, 0] = TILE_CORRIDOR;
                 }
@@ -341,7 +342,8 @@ public class DungeonGenerator
         {
             for (int x = defaultX; x < defaultX + corridorSize; x++)
             {
-                if (generatedDungeon.map[x, y, 0] == NONE)
+                if (x >= 0 && y >= 0 && x < generatedDungeon.map.GetLength(0) && y < generatedDungeon.map.GetLength(1) &&
+                    generatedDungeon.map[x, y, 0] == NONE)
                 {
                     generatedDungeon.map[x, y, 0] = TILE_CORRIDOR;                        
                 }

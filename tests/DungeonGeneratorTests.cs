@@ -36,6 +36,9 @@ public class DungeonGeneratorTests
             Assert.Equal(Count(dungeon, 0, DungeonGenerator.TILE_FLOOR), dungeon.freeFloorTiles);
             Assert.True(Count(dungeon, 1, DungeonGenerator.TILE_TELEPORT) > 0);
         }
+        // Very Hard's fourth level: corridors up to 8 wide, on this seed one beside the map's edge.
+        UnityEngine.Random.InitState(162);
+        Assert.NotNull(new DungeonGenerator().GenerateDungeon(12, 10, 3, 1, 6, 1, 8, 40, true, MenuGameMode.GameMode.RUN));
     }
 
     [Fact]
