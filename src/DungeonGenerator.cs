@@ -251,9 +251,7 @@ public class DungeonGenerator
             {
                 if (x != origin.x || y != origin.y)
                 {
-                    if (x >= 0 && y >= 0 &&
-                        x < generatedDungeon.map.GetLength(0) && y < generatedDungeon.map.GetLength(1) &&
-                        generatedDungeon.map[x, y, DIMENSION_FLOOR] == TILE_FLOOR)
+                    if (IsInsideMap(x, y) && generatedDungeon.map[x, y, DIMENSION_FLOOR] == TILE_FLOOR)
                     {
                         numberOfClearFloorTiles++;
                     }
@@ -269,6 +267,11 @@ public class DungeonGenerator
         {
             return false;
         }
+    }
+
+    private bool IsInsideMap(int x, int y)
+    {
+        return x >= 0 && y >= 0 && x < generatedDungeon.map.GetLength(0) && y < generatedDungeon.map.GetLength(1);
     }
 
     private void GenerateCorridors(int centerX, int centerY, int minSize, int maxSize)
@@ -314,8 +317,7 @@ public class DungeonGenerator
         {
             for (int j = defaultY; j < defaultY + corridorSize; j++)
             {
-                if (x >= 0 && j >= 0 && x < generatedDungeon.map.GetLength(0) && j < generatedDungeon.map.GetLength(1) &&
-                    generatedDungeon.map[x, j, 0] == NONE)
+                if (IsInsideMap(x, j) && generatedDungeon.map[x, j, 0] == NONE)
                 {
                     generatedDungeon.map[x, j, 0] = TILE_CORRIDOR;
                 }
@@ -342,8 +344,7 @@ public class DungeonGenerator
         {
             for (int x = defaultX; x < defaultX + corridorSize; x++)
             {
-                if (x >= 0 && y >= 0 && x < generatedDungeon.map.GetLength(0) && y < generatedDungeon.map.GetLength(1) &&
-                    generatedDungeon.map[x, y, 0] == NONE)
+                if (IsInsideMap(x, y) && generatedDungeon.map[x, y, 0] == NONE)
                 {
                     generatedDungeon.map[x, y, 0] = TILE_CORRIDOR;                        
                 }
