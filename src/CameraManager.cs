@@ -218,28 +218,6 @@ public class CameraManager : MonoBehaviour {
 		}
 	}
 
-	// Pinch gesture is also know as two fingers dragging.
-	// either one can move
-	// calculates the difference between distance of where they began before the touch
-	// and after they have completed the touch.
-	// 
-	// Outputs: the positive or negative DIFFERENCE between prior position and current position
-	// Origin and Target both account for the previous position and the new position (given after touches).
-	// Magnitude = Net increase or net decrease of distance based on one touch's perspective
-	private float GetPinchMagnitudeDifference()
-	{
-		Touch touch1 = Input.GetTouch (0);
-		Touch touch2 = Input.GetTouch (1);
-		Vector2 origin =  touch1.position - touch1.deltaPosition;   // difference between begin and after pinching,
-		Vector2 target =  touch2.position - touch2.deltaPosition;   // difference between begin and after pinching,
-		float difference = (origin - target).magnitude;             // ie. if they are going further apart because of zoom OR closer
-
-        //So its an absolute measure of the distance between the start and end points of a touch gesture, and then you subtract the absolute difference between them.
-        // (The trick is that it's dependent on the angle between the fingers though)
-		float current = (touch1.position - touch2.position).magnitude;        // displacement between fingers and their positions
-		return difference - current;		// residual
-	}
-
 	// Get the average position of both touches.
 	// Just an example for a method to get the midpoint of two touch's positions in Vector2D
 	// could use this in a one or two finger pan
