@@ -525,7 +525,7 @@ public class BoardManager : MonoBehaviour
 		}
 
 		// shuffle - always necessary
-		CollectionUtils.Shuffle<GameObject>(enemies);
+		CollectionUtils.Shuffle(enemies);
 		return enemies;
 	}
 

@@ -88,7 +88,7 @@ public class GameManager : MonoBehaviour
     {
         if (performanceCounter >= 100)
         {
-            UnityEngine.Debug.Log("GameManager.Update(): elapsed = " + (float)sw.ElapsedMilliseconds / (float)performanceCounter + " ms/round");
+            UnityEngine.Debug.Log("GameManager.Update(): elapsed = " + (float)sw.ElapsedMilliseconds / performanceCounter + " ms/round");
             performanceCounter = 0;
             sw.Reset();
         }

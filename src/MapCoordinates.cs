@@ -11,7 +11,7 @@ public class MapCoordinates {
 
 	public MapCoordinates SearchCoordinateFromList(List<MapCoordinates> coordinates) {
 		foreach (MapCoordinates coor in coordinates) {
-			if (coor.Equals ((object)this)) {
+			if (coor.Equals (this)) {
 				return coor;
 			}
 		}
