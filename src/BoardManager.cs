@@ -86,13 +86,13 @@ public class BoardManager : MonoBehaviour
 	private void CreateExitAndCustomFloorTile(int mapX, int mapY, int floorTileId)
 	{
 		GameObject exitGameObject = this.CreateInstance (mapX, mapY, exitPrefab, false, mapHolder);
-		map [mapX, mapY, 1] = exitGameObject;
+		map [mapX, mapY, ITEMS] = exitGameObject;
 		exitGameObject.transform.SetParent (mapHolder);
 		this.arrowTarget = exitGameObject;
 
 		// destroy the black and white checkerboard floor that was drawn as well,
 		// replace with custom HARD GREEN one
-		UnityEngine.Object.Destroy (map [mapX, mapY, 0]);
+		UnityEngine.Object.Destroy (map [mapX, mapY, FLOOR]);
 
 		// instantiate the HARD GREEN floor tile at this location
 		GameObject exitLocationFloorTileGameObject = this.CreateInstance (mapX, mapY, stoneFloor04Prefab, true, mapHolder);
@@ -123,7 +123,7 @@ public class BoardManager : MonoBehaviour
 		floorTile.position = new MapCoordinates (mapX, mapY);
 
 		// use the first two, X and Y coordinates, as this is a pathable tile
-		map [mapX, mapY, 0] = tileObject;
+		map [mapX, mapY, FLOOR] = tileObject;
 	}
 
 	// Assigns the black color to every first pair of square on the map.

@@ -98,7 +98,7 @@ public class DungeonGenerator
         {
             for (int y = 0; y < map.GetLength(1); y++)
             {
-                if (map[x, y, 0] != NONE)
+                if (map[x, y, DIMENSION_FLOOR] != NONE)
                 {
                     // this updates limits inside
                     mapLimits.UpdateMapLimits(x, y, 0, 0);
@@ -168,7 +168,7 @@ public class DungeonGenerator
                 {
                     return true;
                 }
-                if (generatedDungeon.map[xOffset, yOffset, 0] != NONE)
+                if (generatedDungeon.map[xOffset, yOffset, DIMENSION_FLOOR] != NONE)
                 {
                     return true;
                 }
@@ -186,7 +186,7 @@ public class DungeonGenerator
         {
             for (int yOffset = yStart; yOffset < yStart + sideLength; yOffset++)
             {
-                generatedDungeon.map[xOffset, yOffset, 0] = TILE_FLOOR;
+                generatedDungeon.map[xOffset, yOffset, DIMENSION_FLOOR] = TILE_FLOOR;
             }
         }
 
@@ -208,7 +208,7 @@ public class DungeonGenerator
                 int rndY = Random.Range(yStart, yStart + sideLength + 2);
                 if (IsFloorAroundClear(rndX, rndY, 1, 8))
                 {
-                    generatedDungeon.map[rndX, rndY, 1] = TILE_TELEPORT;
+                    generatedDungeon.map[rndX, rndY, DIMENSION_ITEMS] = TILE_TELEPORT;
                     break;
                 }
 
@@ -317,9 +317,9 @@ public class DungeonGenerator
         {
             for (int j = defaultY; j < defaultY + corridorSize; j++)
             {
-                if (IsInsideMap(x, j) && generatedDungeon.map[x, j, 0] == NONE)
+                if (IsInsideMap(x, j) && generatedDungeon.map[x, j, DIMENSION_FLOOR] == NONE)
                 {
-                    generatedDungeon.map[x, j, 0] = TILE_CORRIDOR;
+                    generatedDungeon.map[x, j, DIMENSION_FLOOR] = TILE_CORRIDOR;
                 }
             }
         }
@@ -344,9 +344,9 @@ public class DungeonGenerator
         {
             for (int x = defaultX; x < defaultX + corridorSize; x++)
             {
-                if (IsInsideMap(x, y) && generatedDungeon.map[x, y, 0] == NONE)
+                if (IsInsideMap(x, y) && generatedDungeon.map[x, y, DIMENSION_FLOOR] == NONE)
                 {
-                    generatedDungeon.map[x, y, 0] = TILE_CORRIDOR;                        
+                    generatedDungeon.map[x, y, DIMENSION_FLOOR] = TILE_CORRIDOR;                        
                 }
             }
         }
@@ -359,7 +359,7 @@ public class DungeonGenerator
         {
             for (int y = 0; y < generatedDungeon.map.GetLength(1); y++)
             {
-                if (generatedDungeon.map[x, y, 0] == TILE_FLOOR && generatedDungeon.map[x, y, 1] == NONE)
+                if (generatedDungeon.map[x, y, DIMENSION_FLOOR] == TILE_FLOOR && generatedDungeon.map[x, y, DIMENSION_ITEMS] == NONE)
                 {
                     numberOfFreeFloors++;
                 }
@@ -383,9 +383,9 @@ public class DungeonGenerator
             {
                 int x = Random.Range(0, generatedDungeon.map.GetLength(0));
                 int y = Random.Range(0, generatedDungeon.map.GetLength(1));
-                if (generatedDungeon.map[x, y, 0] == TILE_FLOOR || generatedDungeon.map[x, y, 0] == TILE_CORRIDOR)
+                if (generatedDungeon.map[x, y, DIMENSION_FLOOR] == TILE_FLOOR || generatedDungeon.map[x, y, DIMENSION_FLOOR] == TILE_CORRIDOR)
                 {
-                    if (generatedDungeon.map[x, y, 1] == NONE  && IsFloorAroundClear(x, y, 1, 3))
+                    if (generatedDungeon.map[x, y, DIMENSION_ITEMS] == NONE  && IsFloorAroundClear(x, y, 1, 3))
                     {
                         int distance = MapUtils.Length(0, 0, x, y);
                         if (distance <= minTilesLeft)
@@ -415,14 +415,14 @@ public class DungeonGenerator
             {
                 int x = Random.Range(0, generatedDungeon.map.GetLength(0));
                 int y = Random.Range(0, generatedDungeon.map.GetLength(1));
-                if (generatedDungeon.map[x, y, 0] == TILE_FLOOR || generatedDungeon.map[x, y, 0] == TILE_CORRIDOR)
+                if (generatedDungeon.map[x, y, DIMENSION_FLOOR] == TILE_FLOOR || generatedDungeon.map[x, y, DIMENSION_FLOOR] == TILE_CORRIDOR)
                 {
-                    if (generatedDungeon.map[x, y, 1] == NONE  && IsFloorAroundClear(x, y, 1, 5))
+                    if (generatedDungeon.map[x, y, DIMENSION_ITEMS] == NONE  && IsFloorAroundClear(x, y, 1, 5))
                     {
                         int distance = MapUtils.Length(generatedDungeon.playerStartingPosition, new MapCoordinates(x, y));
                         if (distance >= minTilesLeft)
                         {
-                            generatedDungeon.map[x, y, 1] = TILE_EXIT;
+                            generatedDungeon.map[x, y, DIMENSION_ITEMS] = TILE_EXIT;
                             return;
                         }
                     }
