@@ -54,7 +54,7 @@ public class BoardManager : MonoBehaviour
 				int floorTileId = generatedDungeon.map [x, y, FLOOR];
 
 				// 1 - room, 2 - corridor
-				if (floorTileId == 1 || floorTileId == 2)
+				if (floorTileId == DungeonGenerator.TILE_FLOOR || floorTileId == DungeonGenerator.TILE_CORRIDOR)
 				{
 					GameObject floorTileGameObject = CreateInstance(x, y, isBlackTile(x,y) ? stoneFloor01Prefab : 
 						(level.levelNumber != 5 ? stoneFloor02Prefab : stoneFloor03Prefab), true, mapHolder);
@@ -63,13 +63,13 @@ public class BoardManager : MonoBehaviour
 				}
 					
 				// Map the items in second layer (1 - teleport, 2 - exit)
-				if (generatedDungeon.map[x, y, ITEMS] == 1)
+				if (generatedDungeon.map[x, y, ITEMS] == DungeonGenerator.TILE_TELEPORT)
 				{
 					GameObject teleport01GameObject = this.CreateInstance (x, y, teleport01Prefab, false, mapHolder);
 					map [x, y, ITEMS] = teleport01GameObject;
 
 				}
-				else if (generatedDungeon.map[x, y, ITEMS] == 2)
+				else if (generatedDungeon.map[x, y, ITEMS] == DungeonGenerator.TILE_EXIT)
 				{
 					CreateExitAndCustomFloorTile (x, y, floorTileId);
 				}
@@ -111,7 +111,7 @@ public class BoardManager : MonoBehaviour
 		Tile floorTile = tileObject.GetComponent<Tile> ();
 		floorTile.floorTileId = floorTileId;
 			
-		if (floorTileId == 1)
+		if (floorTileId == DungeonGenerator.TILE_FLOOR)
 		{
 			floorTile.floorType = Tile.FloorType.ROOM;
 
