@@ -24,7 +24,7 @@ public class Player : MoveableUnit
     private bool hasMovedWithMovementHint;
 
     // Update is called once per frame
-    new public void Update()
+    public void Update()
     {
         blitzTimer -= Time.deltaTime;
         if (blitzTimer < 0) {
